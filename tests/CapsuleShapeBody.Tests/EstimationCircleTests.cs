@@ -55,7 +55,7 @@ namespace CapsuleShapeBody.Tests
         [InlineData(1200f, 1100f, 1000f, 40.0, 40, "Line")]
         public void FigureTypeFollowsRadiusAndBounds(float cx, float cy, float r, double spanDegrees, int count, string expected)
         {
-            // Each figure ends at 270 degrees, the top of the circle on screen (y grows downward).
+            // Each figure runs up to 270 degrees, the top of the circle on screen (y grows downward).
             var estimator = Feed(16, Points(cx, cy, r, 270 - spanDegrees, spanDegrees / count, count));
 
             Assert.Equal(expected, estimator.Type.ToString());
