@@ -250,10 +250,11 @@ namespace CapsuleShapeBody
                 Ka = Ka + (wKab1[i]);
                 Kb = Kb + (wKab2[i]);
             }
-            // Ka or Kb becomes infinite when every bisector is parallel to one axis, for example
-            // for points on a single horizontal line.
-            Ka = 1.0f / Ka;
-            Kb = 1.0f / Kb;
+            // Ka or Kb is zero when every bisector is parallel to one axis (a pen held still, or points
+            // on one horizontal or vertical line); the residual sum is then zero too, so 9999 stands in
+            // for the reciprocal as in Estimation and that coordinate stays at the mean.
+            Ka = (Ka == 0) ? 9999.0f : 1.0f / Ka;
+            Kb = (Kb == 0) ? 9999.0f : 1.0f / Kb;
             eXc = sx * nSample1;
             eYc = sy * nSample1;
         }

@@ -51,6 +51,7 @@ namespace CapsuleShapeBody.Tests
 
         [Theory]
         [InlineData(200f, 300f, 10f, 720.0, 32, "Point")]
+        [InlineData(200f, 300f, 0f, 360.0, 32, "Point")] // a pen held still
         [InlineData(200f, 300f, 100f, 90.0, 40, "Arc")]
         [InlineData(1200f, 1100f, 1000f, 40.0, 40, "Line")]
         public void FigureTypeFollowsRadiusAndBounds(float cx, float cy, float r, double spanDegrees, int count, string expected)
